@@ -1,0 +1,9 @@
+using System.ServiceProcess;
+using System.Configuration.Install;
+
+namespace LockDownSvc
+{
+    partial class LockDownSvc : System.ServiceProcess.ServiceBase
+    {
+   }
+}
