@@ -746,10 +746,8 @@ namespace LockDownSvc
                 item.SubItems.Add("");
             }
             var fullTime = DateTime.Now;
-            if (item.Tag == null)
-            {
-                item.Tag = fullTime;
-            }
+            // Tag is the time the alarm fires on and is saved under, so it takes the edited time.
+            item.Tag = m_alarmAt;
             var alarmAt = (DateTime)item.Tag;
             var remainingTm = alarmAt - fullTime;
             var remainingTmS = (remainingTm.TotalDays > 0) ?

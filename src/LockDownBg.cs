@@ -296,6 +296,25 @@ namespace LockDownSvc
       /***********************************************************************************************/
       private void PlaySound()
       {
+         // At most one sound every few seconds, so a run of ticks does not stack them.
+         if ((DateTime.Now - m_lastSound).TotalSeconds < 5)
+         {
+            return;
+         }
+         m_lastSound = DateTime.Now;
+         try
+         {
+            if (m_player == null)
+            {
+               m_player = new System.Media.SoundPlayer();
+            }
+            m_player.Stream = Properties.Resources.sonar;
+            m_player.Play();
+         }
+         catch (Exception errMsg)
+         {
+            Log.LogEvent("Sound error - " + errMsg.Message);
+         }
       }
 
       /***********************************************************************************************/

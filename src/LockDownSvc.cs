@@ -2,13 +2,20 @@ using System.ComponentModel;
 using System.Management;
 using System.ServiceProcess;
 using System.Windows.Forms;
+using System.Configuration.Install;
+using System.Reflection.Emit;
+using System.Security.Cryptography;
+using System.Media;
+using COMAdmin;
+using System.Security.Principal;
+using System.Timers;
 
 namespace LockDownSvc
 {
     /// <summary>
     /// This represents the Windows Service Class.
     /// </summary>
-    public class LockDownSvc : ServiceBase
+    public partial class LockDownSvc : ServiceBase
     {
 
         LockDownBg m_lockDownBg = new LockDownBg();
@@ -33,6 +40,7 @@ namespace LockDownSvc
 
         protected override void OnStart(string[] args)
         {
+            // Start only logs; the timer started in the LockDownBg constructor does the real work.
             m_lockDownBg.Start();
             base.OnStart(args);
         }
@@ -46,6 +54,7 @@ namespace LockDownSvc
 
         protected override void OnStop()
         {
+            // Stop sets the action to idle and kills the gui process if one was launched.
             m_lockDownBg.Stop();
             base.OnStop();
         }

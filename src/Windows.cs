@@ -74,6 +74,46 @@ namespace LockDownSvc
         const int STARTF_FORCEONFEEDBACK = 0x00000040;
         const uint CREATE_UNICODE_ENVIRONMENT = 0x00000400;
 
+        [StructLayout(LayoutKind.Sequential)]
+        struct SECURITY_ATTRIBUTES
+        {
+            public uint nLength;
+            public IntPtr lpSecurityDescriptor;
+            public bool bInheritHandle;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        struct STARTUPINFO
+        {
+            public uint cb;
+            public string lpReserved;
+            public string lpDesktop;
+            public string lpTitle;
+            public uint dwX;
+            public uint dwY;
+            public uint dwXSize;
+            public uint dwYSize;
+            public uint dwXCountChars;
+            public uint dwYCountChars;
+            public uint dwFillAttribute;
+            public uint dwFlags;
+            public short wShowWindow;
+            public short cbReserved2;
+            public IntPtr lpReserved2;
+            public IntPtr hStdInput;
+            public IntPtr hStdOutput;
+            public IntPtr hStdError;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        struct PROCESS_INFORMATION
+        {
+            public IntPtr hProcess;
+            public IntPtr hThread;
+            public uint dwProcessId;
+            public uint dwThreadId;
+        }
+
         #endregion
 
         #region DllImports
@@ -321,6 +361,31 @@ namespace LockDownSvc
     }
 
     #endregion Public Class Members
+    #region Log Off
+
+    /// <summary>
+    /// Ends the session of the user at the console, as if that user had logged off.
+    /// </summary>
+    public class WinExitWindows
+    {
+        [DllImport("kernel32.dll")]
+        static extern Int32 WTSGetActiveConsoleSessionId();
+
+        [DllImport("Wtsapi32.dll", SetLastError = true)]
+        static extern bool WTSLogoffSession(IntPtr hServer, int SessionId, bool bWait);
+
+        public static bool LogOffInteractiveUser()
+        {
+            bool result = WTSLogoffSession(WinFunc.WTS_CURRENT_SERVER_HANDLE, WTSGetActiveConsoleSessionId(), false);
+            if (!result)
+            {
+                Log.LogEvent(string.Format("WTSLogoffSession Error: {0}", Marshal.GetLastWin32Error()));
+            }
+            return result;
+        }
+    }
+
+    #endregion Log Off
     #region Windows Service Functions
 
     internal class WinFunc
