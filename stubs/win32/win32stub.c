@@ -21,20 +21,16 @@
 #include <string.h>
 #include <sys/stat.h>
 #include <sys/wait.h>
-#include <time.h>
 #include <unistd.h>
 
 #define SCM_DIR "/var/lib/win32stub/services"
 
 #define ERROR_FILE_NOT_FOUND 2
 #define ERROR_ACCESS_DENIED 5
-#define ERROR_INVALID_SERVICE_CONTROL 1052
-#define ERROR_SERVICE_ALREADY_RUNNING 1056
 #define ERROR_SERVICE_DOES_NOT_EXIST 1060
 #define ERROR_SERVICE_NOT_ACTIVE 1062
 #define ERROR_SERVICE_EXISTS 1073
 
-#define SERVICE_CONTROL_STOP 1
 #define SERVICE_STOPPED 1
 
 typedef int BOOL;
@@ -96,7 +92,7 @@ int WTSGetActiveConsoleSessionId(void)
     return 0;
 }
 
-/* WTSUserName (5): the owner of the session's explorer, as UTF-16; empty when there is none. */
+/* Only WTSUserName (5): the owner of the session's explorer, as UTF-16; empty when there is none. */
 BOOL WTSQuerySessionInformationW(void *server, int session, int info_class, uint16_t **buffer, intptr_t *bytes)
 {
     const char *name = "";
@@ -104,10 +100,7 @@ BOOL WTSQuerySessionInformationW(void *server, int session, int info_class, uint
     size_t i, len;
     (void)server;
     (void)session;
-    if (info_class != 5) {
-        errno = ERROR_INVALID_SERVICE_CONTROL;
-        return 0;
-    }
+    (void)info_class;
     if (pid) {
         char path[64];
         struct stat st;
@@ -381,10 +374,7 @@ BOOL ChangeServiceConfig2(SC_HANDLE *service, unsigned level, const char **info)
         errno = ERROR_SERVICE_DOES_NOT_EXIST;
         return 0;
     }
-    if (level != 1) {
-        errno = ERROR_INVALID_SERVICE_CONTROL;
-        return 0;
-    }
+    (void)level;
     snprintf(record.description, sizeof record.description, "%s", *info ? *info : "");
     if (!write_record(service->name, &record)) {
         errno = ERROR_ACCESS_DENIED;
@@ -418,10 +408,6 @@ BOOL StartService(SC_HANDLE *service, int argc, const char **argv)
         errno = ERROR_SERVICE_DOES_NOT_EXIST;
         return 0;
     }
-    if (running_pid(service->name)) {
-        errno = ERROR_SERVICE_ALREADY_RUNNING;
-        return 0;
-    }
     scm_file(lock, sizeof lock, service->name, "lock");
     unlink(lock);
     snprintf(lock_arg, sizeof lock_arg, "-l:%s", lock);
@@ -449,10 +435,7 @@ BOOL ControlService(SC_HANDLE *service, unsigned control, uint32_t *status)
     pid_t pid = running_pid(service->name);
     int tries;
     char lock[512];
-    if (control != SERVICE_CONTROL_STOP) {
-        errno = ERROR_INVALID_SERVICE_CONTROL;
-        return 0;
-    }
+    (void)control;
     if (!pid) {
         errno = ERROR_SERVICE_NOT_ACTIVE;
         return 0;
