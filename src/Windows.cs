@@ -368,15 +368,12 @@ namespace LockDownSvc
     /// </summary>
     public class WinExitWindows
     {
-        [DllImport("kernel32.dll")]
-        static extern Int32 WTSGetActiveConsoleSessionId();
-
         [DllImport("Wtsapi32.dll", SetLastError = true)]
         static extern bool WTSLogoffSession(IntPtr hServer, int SessionId, bool bWait);
 
         public static bool LogOffInteractiveUser()
         {
-            bool result = WTSLogoffSession(WinFunc.WTS_CURRENT_SERVER_HANDLE, WTSGetActiveConsoleSessionId(), false);
+            bool result = WTSLogoffSession(WinFunc.WTS_CURRENT_SERVER_HANDLE, WinFunc.WTSGetActiveConsoleSessionId(), false);
             if (!result)
             {
                 Log.LogEvent(string.Format("WTSLogoffSession Error: {0}", Marshal.GetLastWin32Error()));
@@ -755,7 +752,7 @@ namespace LockDownSvc
         public static extern IntPtr GetForegroundWindow();
 
         [DllImport("kernel32.dll")]
-        static extern Int32 WTSGetActiveConsoleSessionId();
+        internal static extern Int32 WTSGetActiveConsoleSessionId();
 
         [DllImport("Wtsapi32.dll")]
         public static extern bool WTSQuerySessionInformationW(
