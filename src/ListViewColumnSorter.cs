@@ -12,11 +12,9 @@ namespace LockDownSvc
     {
         public enum SortDataType { eAuto };
 
-        private SortDataType m_dataType;
-
+        /// <summary>eAuto, the only kind, needs no state of its own.</summary>
         public ListViewColumnSorter(SortDataType dataType)
         {
-            m_dataType = dataType;
             SortColumn = 0;
             Order = SortOrder.Ascending;
         }
