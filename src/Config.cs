@@ -7,7 +7,7 @@ namespace LockDownSvc
    /// One user's daily allowance and the time counted against it. Date is when counting last
    /// advanced: SaveFor adds the time since Date to today's count and to this session's count, then
    /// sets Date to now, so moving Date forward leaves a span uncounted. Left and Elapsed include the
-   /// span since Date. A new day starts a fresh daily count.
+   /// span since Date. A new day starts a fresh daily count; a new session takes a new Config.
    /// </summary>
    public class Config
    {
@@ -35,7 +35,7 @@ namespace LockDownSvc
       public DateTime Date { get; set; }
 
       /***********************************************************************************************/
-      /// <summary>Time counted in this session, since the config was loaded.</summary>
+      /// <summary>Time counted in this session, which a reload goes on counting.</summary>
       public TimeSpan Elapsed
       {
          get { return m_elapsed + (DateTime.Now - Date); }
@@ -61,7 +61,7 @@ namespace LockDownSvc
 
       /***********************************************************************************************/
       /// <summary>
-      /// Reads the user's limit and today's count and starts counting this session now. Returns
+      /// Reads the user's limit and today's count; this session's count goes on from Date. Returns
       /// false, changing nothing, when nothing is stored for the user.
       /// </summary>
       public bool LoadFor(string user, DataMgr dataMgr)
@@ -77,7 +77,7 @@ namespace LockDownSvc
          User = user;
          Limit = TimeSpan.Parse(limit);
          m_today = (saved.Date == now.Date) ? TimeSpan.Parse(userData.GetString(s_today)) : TimeSpan.Zero;
-         m_elapsed = TimeSpan.Zero;
+         m_elapsed += now - Date;
          Date = now;
          return true;
       }

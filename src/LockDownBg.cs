@@ -104,6 +104,7 @@ namespace LockDownSvc
          // Only a logon switches an idle service back to monitoring; an out-of-place prior action
          // is logged and discarded.
          Action = Actions.eMonitor;     // NOTE: only time able to monitor
+         Configuration = new Config();  // a new session counts from zero
          LoadConfig();
          Log.LogMessage("LogOn, " + Configuration.ToString());
       }

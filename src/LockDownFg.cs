@@ -34,6 +34,7 @@ namespace LockDownSvc
 
          LockDown.InitializeLockDown();
          WinFunc.ForegroundUser = Environment.UserName;
+         Configuration = new Config();
          LoadConfig();
 
          // Made once: its timer fires saved alarms while it is hidden, and closing only hides it.
@@ -83,8 +84,8 @@ namespace LockDownSvc
       /***************************************************************************************************/
       private void LoadConfig()
       {
-         // A user with nothing stored keeps the fresh config, which has no practical limit.
-         Configuration = new Config();
+         // Reloads into the same config, so the session's Elapsed goes on. A user with nothing
+         // stored keeps the fresh config, which has no practical limit.
          Configuration.LoadFor(WinFunc.ForegroundUser, LockDown.DataManager);
       }
 

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using NUnit.Framework;
@@ -134,12 +135,13 @@ namespace LockDownSvc.Tests
          }
       }
 
-      [Test]
+      [Test, RequiresSTA]
       public void ALimitTheGuiSavesIsWhatTheServiceUsesAfterLoadCfg()
       {
          SaveConfig(TimeSpan.FromHours(1), TimeSpan.Zero);
          LockDownBg worker = Helpers.NewWorker();
          worker.LogOn(m_user);
+         worker.Configuration.Date = DateTime.Now.AddMinutes(-10);
          worker.Timer_tick(null, null);
 
          Config edited = new Config();
@@ -150,9 +152,22 @@ namespace LockDownSvc.Tests
          worker.Timer_tick(null, null);
 
          Assert.AreEqual(TimeSpan.FromHours(2), worker.Configuration.Limit);
+         AssertClose(TimeSpan.FromMinutes(10), worker.Configuration.Elapsed);
          Config stored = new Config();
          stored.LoadFor(m_user, LockDown.DataManager);
          Assert.AreEqual(TimeSpan.FromHours(2), stored.Limit);
+
+         worker.LogOff(m_user);
+         worker.LogOn(m_user);
+         AssertClose(TimeSpan.Zero, worker.Configuration.Elapsed);
+
+         Helpers.RunGui(window =>
+         {
+            WinFunc.ForegroundUser = m_user;
+            window.Configuration.Date = DateTime.Now.AddMinutes(-10);
+            typeof(LockDownFg).GetMethod("LoadConfig", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
+            AssertClose(TimeSpan.FromMinutes(10), window.Configuration.Elapsed);
+         });
       }
 
       [Test, RequiresSTA]
