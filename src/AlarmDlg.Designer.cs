@@ -539,7 +539,7 @@ namespace LockDownSvc
             this.executeTbox.AutoCompleteSource = System.Windows.Forms.AutoCompleteSource.FileSystem;
             this.executeTbox.Location = new System.Drawing.Point(116, 6);
             this.executeTbox.Name = "executeTbox";
-            this.executeTbox.Size = new System.Drawing.Size(4316, 20);
+            this.executeTbox.Size = new System.Drawing.Size(281, 20);
             this.executeTbox.TabIndex = 32;
             // 
             // tableBtns3a

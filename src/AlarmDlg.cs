@@ -130,17 +130,21 @@ namespace LockDownSvc
         }
 
         /// <summary>
-        /// Closing is cancelled and the window is only hidden, so the form and its timers stay
-        /// alive. The schedule and font are saved on every close.
+        /// The user's close is cancelled and the window is only hidden, so the form and its timers
+        /// stay alive; an application exit or the end of the session closes it. The schedule and
+        /// font are saved on every close.
         /// </summary>
-        protected override void OnClosing(CancelEventArgs e)
+        protected override void OnFormClosing(FormClosingEventArgs e)
         {
             SaveSchedule();
             SaveOptions();
-            e.Cancel = true;
-            this.Visible = false;
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Visible = false;
+            }
 
-            base.OnClosing(e);
+            base.OnFormClosing(e);
         }
 
         public DateTime AlarmAt { get; private set; }
@@ -227,9 +231,8 @@ namespace LockDownSvc
                             {
                                 var val = double.Parse(fld.SubItems[colDur.Index].Text);
                                 var units = int.Parse(fld.SubItems[colDurUnit.Index].Text);
-                                // Duration() turns unit index 0, 1 or 2 into seconds, minutes or
-                                // hours. Any other index, including 3 for Days, gives a zero span,
-                                // so the item is due again on the next tick.
+                                // Duration() turns unit index 0, 1, 2 or 3 into seconds, minutes,
+                                // hours or days.
                                 fldtm = DateTime.Now + Duration(val, units);
                             }
                             catch
@@ -327,6 +330,7 @@ namespace LockDownSvc
             }
             else
             {
+                atTimeBtn.Checked = true;
                 hourNum.Value = hr;
                 minNum.Value = 0;
             }
@@ -340,6 +344,7 @@ namespace LockDownSvc
                 case 0: duration = TimeSpan.FromSeconds(val); break;
                 case 1: duration = TimeSpan.FromMinutes(val); break;
                 case 2: duration = TimeSpan.FromHours(val); break;
+                case 3: duration = TimeSpan.FromDays(val); break;
             }
             return duration;
         }
@@ -365,12 +370,13 @@ namespace LockDownSvc
                     var val = String.IsNullOrEmpty(durTbox.Text) ? 0 : Double.Parse(durTbox.Text);
                     switch (durUnits.SelectedIndex)
                     {
-                        // The track bar runs 0 to 100 over 60 seconds or minutes, or over 24
-                        // hours. For example, 30 minutes gives 30*100/60 = 50 and 6 hours gives
+                        // The track bar runs 0 to 100 over 60 seconds, minutes or days, or over
+                        // 24 hours. For example, 30 minutes gives 30*100/60 = 50 and 6 hours gives
                         // 25. Values at or above the range set it to 0.
                         case 0: m_alarmAt = DateTime.Now + TimeSpan.FromSeconds(val); durTrackBar.Value = ((val < 60) ? ((int)val * 100) / 60 : 0); break;
                         case 1: m_alarmAt = DateTime.Now + TimeSpan.FromMinutes(val); durTrackBar.Value = ((val < 60) ? ((int)val * 100) / 60 : 0); break;
                         case 2: m_alarmAt = DateTime.Now + TimeSpan.FromHours(val); durTrackBar.Value = ((val < 24) ? ((int)val * 100) / 24 : 0); break;
+                        case 3: m_alarmAt = DateTime.Now + TimeSpan.FromDays(val); durTrackBar.Value = ((val < 60) ? ((int)val * 100) / 60 : 0); break;
                     }
                 }
                 catch
@@ -487,7 +493,7 @@ namespace LockDownSvc
                     m_soundPlayer.SoundLocation = soundWav;
                     if (loop)
                     {
-                        m_soundPlayer.Play();
+                        m_soundPlayer.PlayLooping();
                     }
                     else
                     {
@@ -570,6 +576,11 @@ namespace LockDownSvc
         {
             var sz = Screen.PrimaryScreen.Bounds.Size;
 
+            // An alert still showing is closed, or no click could reach it any more.
+            if (m_alertForm != null)
+            {
+                m_alertForm.Close();
+            }
             m_alertForm = new Form();
             m_alertForm.WindowState = FormWindowState.Maximized;
             m_alertForm.FormBorderStyle = FormBorderStyle.None;
@@ -585,6 +596,7 @@ namespace LockDownSvc
             m_alertPbox.Location = m_optionInfo.imagePosition;
             m_alertPbox.Click += new EventHandler(Alert_Click);
             m_alertForm.Controls.Add(m_alertPbox);
+            m_alertForm.FormClosed += new FormClosedEventHandler(AlertForm_FormClosed);
 
             m_frameIdx = 0;
             try
@@ -616,10 +628,14 @@ namespace LockDownSvc
                 var format = new StringFormat();
                 // A text position coordinate of -1 means centered on that axis. Otherwise text is
                 // drawn from the given point.
-                format.Alignment = m_optionInfo.textPosition.Y == OptionInfo.s_centerTextPointY ? StringAlignment.Center : StringAlignment.Near;
-                format.LineAlignment = m_optionInfo.textPosition.X == OptionInfo.s_centerTextPointX ? StringAlignment.Center : StringAlignment.Near;
+                format.Alignment = m_optionInfo.textPosition.X == OptionInfo.s_centerTextPointX ? StringAlignment.Center : StringAlignment.Near;
+                format.LineAlignment = m_optionInfo.textPosition.Y == OptionInfo.s_centerTextPointY ? StringAlignment.Center : StringAlignment.Near;
                 format.Trimming = StringTrimming.Character;
 
+                if (m_alertPbox.Image != null)
+                {
+                    m_alertPbox.Image.Dispose();
+                }
                 m_alertPbox.Image = new Bitmap(sz.Width, sz.Height);
                 m_alertPbox.SizeMode = PictureBoxSizeMode.CenterImage;
                 var gr = Graphics.FromImage(m_alertPbox.Image);
@@ -633,6 +649,22 @@ namespace LockDownSvc
             m_alertForm.Show();
             m_alertForm.BringToFront();
             animateTimer.Enabled = true;
+        }
+        /// <summary>
+        /// The picture box does not own its images, so they are released with the alert, and the
+        /// image file with them.
+        /// </summary>
+        private void AlertForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            var pbox = (PictureBox)((Form)sender).Controls[0];
+            if (pbox.BackgroundImage != null)
+            {
+                pbox.BackgroundImage.Dispose();
+            }
+            if (pbox.Image != null)
+            {
+                pbox.Image.Dispose();
+            }
         }
         /// <summary>
         /// Clicks in the first 5 seconds are ignored so a click already in progress does not
@@ -694,7 +726,7 @@ namespace LockDownSvc
                 }
                 if (openFileDialog.InitialDirectory.Length == 0)
                 {
-                    openFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyComputer);
+                    openFileDialog.InitialDirectory = Path.GetDirectoryName(Application.ExecutablePath);
                 }
                 if (openFileDialog.ShowDialog() == DialogResult.OK)
                 {
@@ -763,9 +795,9 @@ namespace LockDownSvc
             item.SubItems[colImage.Index].Text = GetFilename(imageTbox.Text);
             item.SubItems[colText.Index].Text = alarmTbox.Text;
             item.SubItems[colExe.Index].Text = GetFilename(executeTbox.Text);
-            // The stored duration is the track bar position from 0 to 100, not the text box value.
-            // LoadFromSchedule reads it back with int.Parse into the track bar.
-            item.SubItems[colDur.Index].Text = durTrackBar.Value.ToString();
+            // The stored duration is the text box value, which a repeat adds again and
+            // LoadFromSchedule puts back into the text box.
+            item.SubItems[colDur.Index].Text = durTbox.Text;
             item.SubItems[colDurUnit.Index].Text = durUnits.SelectedIndex.ToString();
             // A short built-in chord is played as feedback each time an item is updated.
             m_soundPlayer.Stream = Properties.Resources.chord;
@@ -938,10 +970,10 @@ namespace LockDownSvc
                     //
                     if (durationBtn.Checked && item.SubItems.Count >= s_subFieldCnt)
                     {
-                        var durVal = int.Parse(item.SubItems[colDur.Index].Text);
+                        var durVal = item.SubItems[colDur.Index].Text;
                         var durUnits = int.Parse(item.SubItems[colDurUnit.Index].Text);
                         this.durUnits.SelectedIndex = durUnits;
-                        this.durTrackBar.Value = durVal;
+                        this.durTbox.Text = durVal;
                     }
                     m_skipParse = false;
                 }

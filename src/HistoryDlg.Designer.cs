@@ -49,8 +49,7 @@ namespace LockDownSvc
             DateTime prev7Days = currDay - TimeSpan.FromDays(6);
 
             String[] lines;
-            StreamReader sr = File.OpenText(Log.LogFile);
-            while (sr.ReadLine() is String s)
+            foreach (String s in File.ReadLines(Log.LogFile))
             {
                try
                {
@@ -72,9 +71,9 @@ namespace LockDownSvc
                         }
                         UserHist userHist = histDict[user];
 
-                        if (endTime.Day != userHist.day)
+                        if (endTime.Date != userHist.day)
                         {   // this is a different day
-                           userHist.day = endTime.Day;
+                           userHist.day = endTime.Date;
                            ++userHist.dayCnt;
                         }
 
@@ -96,7 +95,6 @@ namespace LockDownSvc
                }
                catch { }
             }
-            sr.Close();
 
             if (!histDict.ContainsKey(m_lockDown.Configuration.User))
             {
@@ -104,6 +102,7 @@ namespace LockDownSvc
             }
             histDict[m_lockDown.Configuration.User].today += m_lockDown.Configuration.Elapsed;
             histDict[m_lockDown.Configuration.User].n7Days += m_lockDown.Configuration.Elapsed;
+            histDict[m_lockDown.Configuration.User].total += m_lockDown.Configuration.Elapsed;
 
             historyView.BeginUpdate();
             foreach (String user in histDict.Keys)
@@ -137,7 +136,7 @@ namespace LockDownSvc
          public TimeSpan yesterday = TimeSpan.Zero;
          public TimeSpan n7Days = TimeSpan.Zero;
          public TimeSpan total = TimeSpan.Zero;
-         public int      day = -1;
+         public DateTime day = DateTime.MinValue;
       }
 
       /***************************************************************************************************/
@@ -147,29 +146,29 @@ namespace LockDownSvc
          {
             try
             {
-               StreamWriter outFile = File.CreateText(exportFileDialog.FileName);
-
-               string outLine = String.Empty;
-               foreach (ColumnHeader c in historyView.Columns)
+               using (StreamWriter outFile = File.CreateText(exportFileDialog.FileName))
                {
-                  if (outLine.Length != 0)
-                     outLine += ",";
-                  outLine += c.Text;
-               }
-               outFile.WriteLine(outLine);
-
-               foreach (ListViewItem item in historyView.Items)
-               {
-                  outLine = String.Empty;
-                  foreach (ListViewItem.ListViewSubItem i in item.SubItems)
+                  string outLine = String.Empty;
+                  foreach (ColumnHeader c in historyView.Columns)
                   {
                      if (outLine.Length != 0)
                         outLine += ",";
-                     outLine += i.Text;
+                     outLine += c.Text;
                   }
                   outFile.WriteLine(outLine);
+
+                  foreach (ListViewItem item in historyView.Items)
+                  {
+                     outLine = String.Empty;
+                     foreach (ListViewItem.ListViewSubItem i in item.SubItems)
+                     {
+                        if (outLine.Length != 0)
+                           outLine += ",";
+                        outLine += i.Text;
+                     }
+                     outFile.WriteLine(outLine);
+                  }
                }
-               outFile.Close();
                status.Text = "Exported completed";
             }
             catch (Exception errMsg)

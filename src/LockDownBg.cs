@@ -199,6 +199,7 @@ namespace LockDownSvc
                // initialization while it is still in progress.
                m_sysTimer.Enabled = false;
                Action = Actions.eMonitor;
+               m_logOnAt = DateTime.Now;   // a user signed in before the start gets the grace too
                WinFunc.ForegroundUser = WinFunc.GetUser();
                LockDown.InitializeLockDown();
                InitializeAccountMonitor();
@@ -217,9 +218,8 @@ namespace LockDownSvc
                if (Configuration.Left.TotalSeconds <= 0)
                {
                   // A logon with no time left still gets a grace period: logoff is only forced
-                  // once more than 2 minutes have passed since LogOn set m_logOnAt. Before any
-                  // logon m_logOnAt is DateTime.MaxValue, so the elapsed time is negative and no
-                  // logoff is forced.
+                  // once more than 2 minutes have passed since LogOn, or the first tick, set
+                  // m_logOnAt.
                   TimeSpan elapsed = DateTime.Now - m_logOnAt;
                   if (elapsed.TotalMinutes > 2)
                   {

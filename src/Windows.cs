@@ -216,6 +216,9 @@ namespace LockDownSvc
             }
             else
             {
+                // The new process runs on without these handles.
+                CloseHandle(pci.hProcess);
+                CloseHandle(pci.hThread);
                 return ((int)pci.dwProcessId);
             }
         }
@@ -762,6 +765,9 @@ namespace LockDownSvc
             out IntPtr ppBuffer,
             out IntPtr pBytesReturned);
 
+        [DllImport("Wtsapi32.dll")]
+        static extern void WTSFreeMemory(IntPtr pMemory);
+
         /// <summary>
         /// SERVICE_STATUS is a class, so it is marshalled as a pointer to the structure, which is
         /// what the API expects.
@@ -847,7 +853,15 @@ namespace LockDownSvc
                             username = GetProcessUser(process);
 
                         if (username == null || username.Length == 0)
-                            username = process.StartInfo.EnvironmentVariables["username"];
+                        {
+                            // The account the process itself runs under, as WMI reports it.
+                            object[] owner = new object[2];
+                            using (ManagementObject wmiProcess = new ManagementObject("Win32_Process.Handle='" + process.Id + "'"))
+                            {
+                                wmiProcess.InvokeMethod("GetOwner", owner);
+                            }
+                            username = (string)owner[0];
+                        }
 
                         if(username == null || username.Length == 0)
                             return UnknownUser;
@@ -873,19 +887,21 @@ namespace LockDownSvc
             if (WTSQuerySessionInformationW(WTS_CURRENT_SERVER_HANDLE, proc.SessionId, WTS_UserName, out buffer, out strLen))
             {
                 string username = System.Runtime.InteropServices.Marshal.PtrToStringUni(buffer);            
+                WTSFreeMemory(buffer);
                 return username;
             }
             return "unknown";
         }
 
         static List<string> s_userNames = new List<string>();
+        static readonly object s_userNamesLock = new object();
         /// <summary>
         /// Lists enabled local accounts once and caches them. An empty result, including one caused
         /// by a failed query, is retried on the next call.
         /// </summary>
         public static string[] GetUsers()
         {
-            lock (s_userNames)
+            lock (s_userNamesLock)
             {
                 if (s_userNames.Count == 0)
                 {
@@ -895,15 +911,17 @@ namespace LockDownSvc
                     {
                         SelectQuery Sq = new SelectQuery("Win32_UserAccount");
                         // The WMI filter already limits the rows to enabled, local accounts.
-                        ManagementObjectSearcher objSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_UserAccount where Disabled=\"False\" and LocalAccount=\"True\"");
-
-                        foreach (ManagementObject envVar in objSearcher.Get())
+                        using (ManagementObjectSearcher objSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_UserAccount where Disabled=\"False\" and LocalAccount=\"True\""))
+                        using (ManagementObjectCollection accounts = objSearcher.Get())
                         {
-                            string user = envVar["Name"].ToString();
-                            string localAccount = envVar["LocalAccount"].ToString();
-                            // Names are kept unique in the order WMI returns them.
-                            if (!s_userNames.Contains(user))
-                                s_userNames.Add(user);
+                            foreach (ManagementObject envVar in accounts)
+                            {
+                                string user = envVar["Name"].ToString();
+                                string localAccount = envVar["LocalAccount"].ToString();
+                                // Names are kept unique in the order WMI returns them.
+                                if (!s_userNames.Contains(user))
+                                    s_userNames.Add(user);
+                            }
                         }
                     }
                     catch (Exception e)

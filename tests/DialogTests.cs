@@ -1,6 +1,9 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using NUnit.Framework;
@@ -72,18 +75,57 @@ namespace LockDownSvc.Tests
          Helpers.Find<ComboBox>(alarm, "durUnits").SelectedIndex = 1;
          Helpers.Find<TextBox>(alarm, "durTbox").Text = "30";
          Helpers.Find<Button>(alarm, "addItemBtn").PerformClick();
+         Helpers.Find<CheckBox>(alarm, "repeatCk").Checked = true;
          Helpers.Find<RadioButton>(alarm, "durationBtn").Checked = true;
          DateTime expected = DateTime.Now.AddMinutes(30);
 
-         Func<AlarmDlg, bool> hasEdited = dlg => Helpers.Find<ListView>(dlg, "scheduleView").Items.Cast<ListViewItem>()
-            .Any(item => Math.Abs(((DateTime)item.Tag - expected).TotalSeconds) < 5);
-         Assert.IsTrue(hasEdited(alarm), "the item fires at the edited time");
+         Func<AlarmDlg, ListViewItem> edited = dlg => Helpers.Find<ListView>(dlg, "scheduleView").Items.Cast<ListViewItem>()
+            .FirstOrDefault(item => Math.Abs(((DateTime)item.Tag - expected).TotalSeconds) < 5);
+         ListViewItem editedItem = edited(alarm);
+         Assert.IsNotNull(editedItem, "the item fires at the edited time");
          alarm.Close();
+         Helpers.Find<ComboBox>(alarm, "durUnits").SelectedIndex = 3;
+         Assert.That(((DateTime)editedItem.Tag - DateTime.Now.AddDays(30)).TotalSeconds, Is.InRange(-5, 5), "in Days the value is days");
          alarm.Dispose();
 
          AlarmDlg restarted = new AlarmDlg();
-         Assert.IsTrue(hasEdited(restarted), "the saved schedule is loaded again");
+         ListViewItem due = edited(restarted);
+         Assert.IsNotNull(due, "the saved schedule is loaded again");
+
+         // Once due, the repeating item comes back 30 minutes on. It is made the only item, as a
+         // list that was never shown is not sorted here, and a later item would end the tick first.
+         Helpers.Find<ListView>(restarted, "scheduleView").Items.Clear();
+         Helpers.Find<ListView>(restarted, "scheduleView").Items.Add(due);
+         due.Tag = DateTime.Now.AddSeconds(-1);
+         typeof(AlarmDlg).GetMethod("timer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(restarted, new object[] { null, EventArgs.Empty });
+         Assert.That(((DateTime)due.Tag - DateTime.Now.AddMinutes(30)).TotalSeconds, Is.InRange(-5, 5));
          restarted.Dispose();
+      }
+
+      [Test]
+      public void ANewAlertReplacesTheOneShowingAndReleasesItsImage()
+      {
+         string imageFile = Path.Combine(Path.GetTempPath(), "lockdown-alert.png");
+         using (Bitmap bitmap = new Bitmap(8, 8))
+         {
+            bitmap.Save(imageFile);
+         }
+         AlarmDlg alarm = new AlarmDlg();
+         alarm.Show();
+         Helpers.Find<TextBox>(alarm, "imageTbox").Text = imageFile;
+         Helpers.Find<TextBox>(alarm, "alarmTbox").Text = "Time";
+         FieldInfo alertForm = typeof(AlarmDlg).GetField("m_alertForm", BindingFlags.NonPublic | BindingFlags.Instance);
+
+         Helpers.Find<Button>(alarm, "showImgBtn").PerformClick();
+         Form first = (Form)alertForm.GetValue(alarm);
+         Image image = first.Controls[0].BackgroundImage;
+         Helpers.Find<Button>(alarm, "showImgBtn").PerformClick();
+
+         Assert.IsTrue(first.IsDisposed, "the first alert is closed");
+         Assert.Throws<ArgumentException>(() => image.GetFrameCount(FrameDimension.Page), "its image is released");
+         Assert.AreEqual(1, Application.OpenForms.Cast<Form>().Count(form => form.TopMost));
+         ((Form)alertForm.GetValue(alarm)).Close();
+         alarm.Dispose();
       }
    }
 }

@@ -133,6 +133,18 @@ namespace LockDownSvc.Tests
             Assert.IsTrue(explorer.WaitForExit(5000), "the session is ended");
             Assert.IsTrue(events.Has("ForceLogOff, User=" + m_user));
          }
+
+         // A service that starts while the user is signed in gives the grace from its start.
+         LockDownBg started = Helpers.NewWorker();
+         started.Action = LockDownBg.Actions.eInit;
+         started.Timer_tick(null, null);
+         ((System.Timers.Timer)Helpers.Field("m_sysTimer").GetValue(started)).Enabled = false;
+         started.Timer_tick(null, null);
+         Assert.AreNotEqual(LockDown.Bg2FgCommands.eLogOff, LockDownFg.ReadFgCommand(ref m_fgSeq));
+         DateTime graceFrom = (DateTime)Helpers.Field("m_logOnAt").GetValue(started);
+         Helpers.Field("m_logOnAt").SetValue(started, graceFrom.AddMinutes(-3));
+         started.Timer_tick(null, null);
+         Assert.AreEqual(LockDown.Bg2FgCommands.eLogOff, LockDownFg.ReadFgCommand(ref m_fgSeq), "logged off 2 minutes after the start");
       }
 
       [Test, RequiresSTA]
@@ -185,6 +197,14 @@ namespace LockDownSvc.Tests
             ListViewItem row = historyView.Items.Cast<ListViewItem>().Single(item => item.Text == m_user);
             string[] columns = row.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
             CollectionAssert.AreEqual(new string[] { m_user, "0.50", "0.00", "0.50", "0.50", "1", "0.50" }, columns);
+
+            // The session under way counts in the total as in today's time.
+            window.Configuration.User = m_user;
+            window.Configuration.Date = DateTime.Now.AddMinutes(-30);
+            historyView = Helpers.Find<ListView>(new HistoryDlg(window), "historyView");
+            row = historyView.Items.Cast<ListViewItem>().Single(item => item.Text == m_user);
+            columns = row.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
+            CollectionAssert.AreEqual(new string[] { m_user, "1.00", "0.00", "1.00", "1.00", "1", "1.00" }, columns);
          });
       }
    }

@@ -117,6 +117,11 @@ BOOL WTSQuerySessionInformationW(void *server, int session, int info_class, uint
     return 1;
 }
 
+void WTSFreeMemory(void *memory)
+{
+    free(memory);
+}
+
 /* Ends the session's desktop shell. */
 BOOL WTSLogoffSession(void *server, int session, BOOL wait)
 {
