@@ -112,6 +112,7 @@ namespace LockDownSvc.Tests
          }
          AlarmDlg alarm = new AlarmDlg();
          alarm.Show();
+         Helpers.Find<TextBox>(alarm, "soundTbox").Text = "";
          Helpers.Find<TextBox>(alarm, "imageTbox").Text = imageFile;
          Helpers.Find<TextBox>(alarm, "alarmTbox").Text = "Time";
          FieldInfo alertForm = typeof(AlarmDlg).GetField("m_alertForm", BindingFlags.NonPublic | BindingFlags.Instance);
