@@ -38,7 +38,7 @@ namespace LockDownSvc
             // The difference is in milliseconds and is truncated to whole seconds. For example,
             // uptime 125400 and last input 120000 give 5400 ms, which is 5 seconds. A negative or
             // zero difference, or a failed call, yields zero.
-            return TimeSpan.FromSeconds((int)(IdleTime > 0 ? (IdleTime / 1000) : 0));
+            return TimeSpan.FromSeconds(IdleTime > 0 ? (IdleTime / 1000) : 0);
         }
 
         [StructLayout(LayoutKind.Sequential)]
@@ -185,7 +185,7 @@ namespace LockDownSvc
             // STARTF_USESHOWWINDOW makes wShowWindow take effect. STARTF_FORCEONFEEDBACK shows the
             // busy cursor while the program starts.
             si.dwFlags = STARTF_USESHOWWINDOW | STARTF_FORCEONFEEDBACK;
-            si.wShowWindow = (short)SW_SHOW;
+            si.wShowWindow = SW_SHOW;
 
             // Call CreateProcessAsUser
             bool result = CreateProcessAsUser(
@@ -317,7 +317,7 @@ namespace LockDownSvc
         {
             // Stays -1 unless a matching explorer process is found and its token is obtained.
             // Otherwise it holds the result of LaunchProcessAsUser: a process id, or 0.
-            int _id = -1;
+            int processId = -1;
 
 
             // The explorer shell of a signed-in user supplies the token, so nothing can start
@@ -346,7 +346,7 @@ namespace LockDownSvc
                     // If this is IntPtr.Zero, CreateProcessAsUser gives the new process this
                     // service's own environment.
                     IntPtr envBlock = GetEnvironmentBlock(userToken);
-                    _id = LaunchProcessAsUser(appCmdLine, userToken, envBlock);
+                    processId = LaunchProcessAsUser(appCmdLine, userToken, envBlock);
                     // The block is only read during CreateProcessAsUser, so it can be freed right
                     // after.
                     if (envBlock != IntPtr.Zero)
@@ -357,7 +357,7 @@ namespace LockDownSvc
                     CloseHandle(userToken);
                 }
             }
-            return _id;
+            return processId;
         }
 
         #endregion
@@ -838,7 +838,6 @@ namespace LockDownSvc
         {
             try
             {
-                IntPtr hforegroundWindow = GetForegroundWindow();
                 // The value 0xFFFFFFFF, which means no session is attached to the console, reads
                 // as -1 here and matches no process.
                 Int32 activeConsoleSessionId = WTSGetActiveConsoleSessionId(); 
@@ -847,10 +846,7 @@ namespace LockDownSvc
                 {
                     if (process.SessionId == activeConsoleSessionId)
                     {
-                        string username = string.Empty;
-
-                        if(username == null || username.Length == 0)
-                            username = GetProcessUser(process);
+                        string username = GetProcessUser(process);
 
                         if (username == null || username.Length == 0)
                         {
@@ -909,15 +905,13 @@ namespace LockDownSvc
                     s_userNames = new List<string>();
                     try
                     {
-                        SelectQuery Sq = new SelectQuery("Win32_UserAccount");
                         // The WMI filter already limits the rows to enabled, local accounts.
                         using (ManagementObjectSearcher objSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_UserAccount where Disabled=\"False\" and LocalAccount=\"True\""))
                         using (ManagementObjectCollection accounts = objSearcher.Get())
                         {
-                            foreach (ManagementObject envVar in accounts)
+                            foreach (ManagementObject account in accounts)
                             {
-                                string user = envVar["Name"].ToString();
-                                string localAccount = envVar["LocalAccount"].ToString();
+                                string user = account["Name"].ToString();
                                 // Names are kept unique in the order WMI returns them.
                                 if (!s_userNames.Contains(user))
                                     s_userNames.Add(user);

@@ -1,5 +1,5 @@
 /*
- * STAND-IN, not the real thing: the Windows calls that LockDownSvc makes into kernel32, user32,
+ * STAND-IN, not the real thing: the Windows calls that LockDownSvc makes into kernel32,
  * Wtsapi32, advapi32 and userenv, for Linux under Mono. LockDownSvc.exe.config's dllmaps send
  * those DLLs here (Windows ignores dllmap). What Windows itself does is played as follows:
  *  - sessions: every process is in session 0 (as Mono reports); the session's user is the owner
@@ -80,11 +80,6 @@ BOOL AttachConsole(int process_id)
 {
     (void)process_id;
     return 1;
-}
-
-void *GetForegroundWindow(void)
-{
-    return NULL;
 }
 
 int WTSGetActiveConsoleSessionId(void)
