@@ -248,9 +248,8 @@ namespace LockDownSvc
                         {
                             fldtm = fldtm + TimeSpan.FromDays(1);
                         }
-                        fld.Tag = (object)fldtm;
-                        var fldtms = fldtm.ToString(@"dd-MMM-yy HH:mm:ss tt");
-                        fld.SubItems[colTime.Index].Text = fldtms;
+                        fld.Tag = fldtm;
+                        fld.SubItems[colTime.Index].Text = fldtm.ToString(@"dd-MMM-yy HH:mm:ss tt");
                     }
                     else
                     {
@@ -336,10 +335,10 @@ namespace LockDownSvc
             }
             m_startAt = DateTime.Now;
         }
-        private TimeSpan Duration(double val, int units_smh)
+        private TimeSpan Duration(double val, int units)
         {
             var duration = TimeSpan.Zero;
-            switch (units_smh)
+            switch (units)
             {
                 case 0: duration = TimeSpan.FromSeconds(val); break;
                 case 1: duration = TimeSpan.FromMinutes(val); break;
@@ -777,17 +776,13 @@ namespace LockDownSvc
             {
                 item.SubItems.Add("");
             }
-            var fullTime = DateTime.Now;
             // Tag is the time the alarm fires on and is saved under, so it takes the edited time.
             item.Tag = m_alarmAt;
-            var alarmAt = (DateTime)item.Tag;
-            var remainingTm = alarmAt - fullTime;
+            var remainingTm = m_alarmAt - DateTime.Now;
             var remainingTmS = (remainingTm.TotalDays > 0) ?
                     string.Format("{0:#} {1}:{2:00}:{3:00}", (int)remainingTm.TotalDays, remainingTm.Hours, remainingTm.Minutes, remainingTm.Seconds) :
                     "past";
-            var finalTxt =
-                m_alarmAt.ToString(@"dd-MMM-yy HH:mm:ss tt");
-            item.SubItems[colTime.Index].Text = finalTxt;
+            item.SubItems[colTime.Index].Text = m_alarmAt.ToString(@"dd-MMM-yy HH:mm:ss tt");
             item.SubItems[colLeft.Index].Text = remainingTmS;
             item.SubItems[colType.Index].Text = durationBtn.Checked ? s_dur : s_at;
             item.SubItems[colRepeat.Index].Text = repeatCk.Checked ? s_yes : s_no;
@@ -970,10 +965,8 @@ namespace LockDownSvc
                     //
                     if (durationBtn.Checked && item.SubItems.Count >= s_subFieldCnt)
                     {
-                        var durVal = item.SubItems[colDur.Index].Text;
-                        var durUnits = int.Parse(item.SubItems[colDurUnit.Index].Text);
-                        this.durUnits.SelectedIndex = durUnits;
-                        this.durTbox.Text = durVal;
+                        durUnits.SelectedIndex = int.Parse(item.SubItems[colDurUnit.Index].Text);
+                        durTbox.Text = item.SubItems[colDur.Index].Text;
                     }
                     m_skipParse = false;
                 }
