@@ -48,22 +48,22 @@ namespace LockDownSvc
             DateTime prevDay = currDay - TimeSpan.FromDays(1);
             DateTime prev7Days = currDay - TimeSpan.FromDays(6);
 
-            String[] lines;
-            foreach (String s in File.ReadLines(Log.LogFile))
+            String[] fields;
+            foreach (String line in File.ReadLines(Log.LogFile))
             {
                try
                {
-                  lines = s.Split(new char[] { ',' });
-                  if (lines.Length >= 8 && lines[2].ToLower().Contains("logoff"))
+                  fields = line.Split(new char[] { ',' });
+                  if (fields.Length >= 8 && fields[2].ToLower().Contains("logoff"))
                   {
-                     string user = lines[1].Trim('[').Trim(']');
+                     string user = fields[1].Trim('[').Trim(']');
 
                      int index;
-                     if ((index = lines[7].ToLower().IndexOf("elapsed=")) != -1)
+                     if ((index = fields[7].ToLower().IndexOf("elapsed=")) != -1)
                      {    // ends with Elapsed=hh:mm:ss
-                        string ts = lines[7].Substring(index + 8);
+                        string ts = fields[7].Substring(index + 8);
                         TimeSpan spanTime = TimeSpan.Parse(ts);
-                        DateTime endTime = DateTime.Parse(lines[0]);
+                        DateTime endTime = DateTime.Parse(fields[0]);
 
                         if (!histDict.ContainsKey(user))
                         {

@@ -8,7 +8,7 @@ namespace LockDownSvc
    /*******************************************************************************************/
    static class Program
    {
-      const int ATTACH_PARENT_PROCESS = -1;           // Use attcommand window if available
+      const int ATTACH_PARENT_PROCESS = -1;           // Use the parent's command window if available
       [DllImport("kernel32.dll")]
       static extern bool AttachConsole(int dwProcessId);
 
@@ -40,7 +40,7 @@ namespace LockDownSvc
                // The gui runs in the user's session; clearing runService keeps this process from
                // also registering as the service.
                case "-gui":
-                  LockDownFg dlg = new LockDownFg();
+                  new LockDownFg();
                   runService = false;
                   break;
                // Install and uninstall return at once so the service is never run afterwards.
